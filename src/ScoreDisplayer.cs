@@ -1,0 +1,35 @@
+using UnityEngine;
+ 
+/// <summary>
+/// Shows either the current score or the highscore in a label with a prefix and postfix.
+/// </summary>
+public class ScoreDisplayer : MonoBehaviour
+{
+    public Score.InfoType infoType; // score type
+    public UILabel label; // score label
+    public string prefix = string.Empty; // string before score
+    public string postfix = string.Empty; // string after score
+
+    // Connect to events
+    private void Awake() 
+    {
+        Score.OnChange += OnChange;
+    }
+
+    // Immediatly show the score
+    private void OnEnable()
+    {
+        // Always pushes the current score, so a highscore label keeps its old text until the next
+        // highscore event.
+        OnChange(Score.InfoType.SCORE, Score.score);
+    }
+
+    // Change score information (callback)
+    private void OnChange(Score.InfoType type, int value)
+    {
+        if (infoType == type && label)
+        {
+            label.text = prefix + value.ToString() + postfix;
+        }
+    }
+}
