@@ -27,11 +27,14 @@ public class AdColonyManager : MonoBehaviour {
 		zoneString		= kZoneString;	
 		
 		Options.OnSetAdsEnabled += ChangeAds;
+		AdColony.OnAdAvailabilityChange = OnAdAvailabilityChange;
+		AdColony.OnVideoFinished = OnVideoFinished;
 		
 	}
 	
 	private void Start() {
 		ChangeAds(Options.adsEnabled);
+		AdColony.Configure(appVersion, appId, zoneString);
 	}
 	
 	

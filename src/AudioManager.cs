@@ -69,6 +69,9 @@ public class AudioManager : MonoBehaviour {
 		}
 		
 		_instance = this;
+		homeClip = kHomeClip;
+		gameClip = kGameClip;
+		buttonClip = kButtonClip;
 		
 		DontDestroyOnLoad(this);
 		

@@ -120,7 +120,7 @@ public class ZoneManager : MonoBehaviour {
 
 		// Integer division: at distance 2350 with a step of 1000 this gives 2. currZoneIndex rises
 		// only in StopChangeZones, and changing blocks overlap, so changes run one at a time.
-		if(type == Score.InfoType.DISTANCE && !changing && value / changeZoneEveryDistance > currZoneIndex) {
+		if(type == Score.InfoType.SCORE && !changing && value / changeZoneEveryDistance > currZoneIndex) {
 			StartChangeZones();
 		}
 	}
