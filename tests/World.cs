@@ -1,0 +1,49 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Starts the example's scenes as a fresh start of the game does, each with its own saved data.</summary>
+public abstract class World
+{
+	protected Host host;
+	protected string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
+
+	protected Host Start(string scene, string saved = "")
+	{
+		if (!File.Exists(prefs))
+			File.WriteAllText(prefs, saved);
+		host = Host.Start(scene, prefs);
+		return host;
+	}
+
+	protected static GameObject Find(string name)
+	{
+		return Engine.Objects().Last(o => o.name == name);
+	}
+
+	protected static bool Shown(string name)
+	{
+		return Engine.Objects().Any(o => o.name == name && o.activeInHierarchy);
+	}
+
+	protected static string Label(string name)
+	{
+		return Find(name).GetComponent<UILabel>().text;
+	}
+
+	protected void Click(string name)
+	{
+		Assert.True(host.Click(name), "no button " + name + " on screen");
+	}
+
+	/// <summary>Holds the pointer down over a point of the screen, in world units, for some seconds.</summary>
+	protected void Hold(Vector3 world, float seconds)
+	{
+		Input.Press(new Vector3(world.x + Screen.width / 2f, world.y + Screen.height / 2f));
+		host.Wait(seconds);
+	}
+}
