@@ -85,6 +85,7 @@ namespace UnityEngine
 		public static int RoundToInt(float f) { return (int) Math.Round(f, MidpointRounding.ToEven); }
 		public static float Clamp01(float f) { return Math.Max(0f, Math.Min(1f, f)); }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
+		public static float Min(float a, float b) { return Math.Min(a, b); }
 	}
 
 	public static class Random

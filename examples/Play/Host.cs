@@ -91,6 +91,7 @@ public abstract class Host
 				Run("release");
 				break;
 			case "click":
+			case "button":
 				note = Click(arg) ? null : "no button " + arg + " on screen";
 				break;
 			case "key":
