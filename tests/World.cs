@@ -7,7 +7,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>Starts the example's scenes as a fresh start of the game does, each with its own saved data.</summary>
-public abstract class World
+public abstract class World : IDisposable
 {
 	protected Host host;
 	protected string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
@@ -18,6 +18,12 @@ public abstract class World
 			File.WriteAllText(prefs, saved);
 		host = Host.Start(scene, prefs);
 		return host;
+	}
+
+	/// <summary>A script's exception fails the test, though the frame went on as Unity's does.</summary>
+	public void Dispose()
+	{
+		Assert.Empty(Engine.errors);
 	}
 
 	protected static GameObject Find(string name)

@@ -75,7 +75,9 @@ public class GameScene : Host
 		GameObject brand = Make("Brand", home.transform);
 		Add<TweenAlpha>(brand, t => t.enabled = false);
 		Add<Branding>(brand);
-		Add<PlayManager>(home).playGame = Label("TapToPlay", home.transform, "Tap to play").gameObject;
+		GameObject tapToPlay = Label("TapToPlay", home.transform, "Tap to play").gameObject;
+		tapToPlay.SetActive(false);
+		Add<PlayManager>(home).playGame = tapToPlay;
 		Button("Options", home.transform, () => game.ShowOptions());
 		Button("Missions", home.transform, () => game.ShowMissions());
 		Button("Shop", home.transform, () => game.ShowShop());
