@@ -164,9 +164,13 @@ public class MenuScene : Host
 				gui.ShowPowerup(arg);
 				return true;
 			case "crash":
-				// The crashed player stops the level and reports the run's distance.
-				generator.StopGenerate();
-				gui.ShowCrashScreen(int.Parse(hud.distanceLabel.text));
+				// The crashed player stops the level and reports the run's distance; there is no
+				// player outside a level.
+				if (hud.gameObject.activeInHierarchy)
+				{
+					generator.StopGenerate();
+					gui.ShowCrashScreen(int.Parse(hud.distanceLabel.text));
+				}
 				return true;
 		}
 		return false;

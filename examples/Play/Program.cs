@@ -25,7 +25,14 @@ public static class Program
 			if (line.Trim() == "")
 				continue;
 			Console.WriteLine("> " + line.Trim());
-			Console.Write(host.Run(line));
+			try
+			{
+				Console.Write(host.Run(line));
+			}
+			catch (FormatException)
+			{
+				Console.WriteLine("a number was expected: " + line.Trim());
+			}
 		}
 	}
 }
