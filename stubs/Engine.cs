@@ -345,10 +345,7 @@ namespace UnityEngine
 
 		private static GameObject CopyObject(GameObject source, Dictionary<object, object> map)
 		{
-			bool wasLoaded = loaded;
-			loaded = false;
 			GameObject copy = new GameObject(source.name) { tag = source.tag, layer = source.layer, active = source.active };
-			loaded = wasLoaded;
 			map[source] = copy;
 			map[source.transform] = copy.transform;
 			copy.transform.localPosition = source.transform.localPosition;

@@ -160,7 +160,7 @@ public class GameScene : Host
 			t.duration = 0.3f;
 			t.enabled = false;
 		});
-		hero = Add<Hero>(o);
+		hero = Add<Hero>(o, h => h.candyAudioClip = AudioClip.Create("Candy", 4410, 1, 44100, false));
 		GameObject shield = Make("ActiveShield", o.transform, 0f, 0f, false);
 		Add<ClippedProgressBar>(shield, b => b.startingEvent = CircleProgressBar.MyEventType.OnEnable).foreground = Add<UISprite>(shield);
 		GameObject boost = Make("ActiveBoost", o.transform, 0f, 0f, false);
