@@ -189,10 +189,11 @@ public abstract class Host
 			.Select(o => o.name + " " + o.GetComponent<UILabel>().text));
 	}
 
+	/// <summary>The buttons that take a click, marked when their UIButton is disabled.</summary>
 	protected static string Buttons()
 	{
 		return string.Join(", ", Engine.Objects().Where(o => o.activeInHierarchy && o.GetComponent<Collider>() != null && o.GetComponent<Collider>().enabled)
-			.Select(o => o.name));
+			.Select(o => o.name + (o.GetComponent<UIButton>() != null && !o.GetComponent<UIButton>().enabled ? " (disabled)" : "")));
 	}
 
 	protected static string F(float value)

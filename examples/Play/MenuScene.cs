@@ -179,8 +179,7 @@ public class MenuScene : Host
 	protected override void Print(StringBuilder screen)
 	{
 		screen.AppendLine("panels: " + string.Join(", ", panels.Where(p => p.activeInHierarchy).Select(p => p.name)) + " | overlay " + F(gui.overlay.color.a));
-		screen.AppendLine("buttons: " + string.Join(", ", Engine.Objects().Where(o => o.activeInHierarchy && o.GetComponent<UIButton>() != null)
-			.Select(o => o.name + (o.GetComponent<UIButton>().enabled ? "" : " (disabled)"))));
+		screen.AppendLine("buttons: " + Buttons());
 		screen.AppendLine("labels: " + Labels());
 		screen.AppendLine("level: ground at " + F(ground.GetChild(0).position.x) + ", pickups on screen " + pickups.Cast<Transform>().Count(t => t.gameObject.activeSelf)
 			+ " | saved: coins " + SaveManager.coinAmmount + ", best " + SaveManager.bestDistance + ", speed " + SaveManager.extraSpeed
