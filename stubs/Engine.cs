@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's player loop: scene loading, the Awake/OnEnable/Start/Update/
-// FixedUpdate messages found by name, coroutines, Invoke, Destroy, Instantiate and 2D trigger
-// contacts. The host's part calls Reset, Load and Step; the scripts never call Engine themselves.
+// FixedUpdate/OnDestroy messages found by name, coroutines, Invoke, Destroy, Instantiate and 2D
+// trigger contacts. The host's part calls Reset, Load and Step; the scripts never call Engine
+// themselves.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -299,19 +300,34 @@ namespace UnityEngine
 			{
 				if (g.activeInHierarchy)
 					ActivationChanged(g, false);
+				CallOnDestroy(g);
 				MarkDestroyed(g);
 				if (g.transform.parent != null)
 					g.transform.parent.children.Remove(g.transform);
 			}
 			else if (o is Component c)
 			{
-				if (c is Behaviour b && b.awoken && b.isEnabled && c.go.Live && c.go.activeInHierarchy)
-					Call(b, "OnDisable");
+				if (c is Behaviour b && b.awoken)
+				{
+					if (b.isEnabled && c.go.Live && c.go.activeInHierarchy)
+						Call(b, "OnDisable");
+					Call(b, "OnDestroy");
+				}
 				c.destroyed = true;
 				c.go.components.Remove(c);
 			}
 			else
 				o.destroyed = true;
+		}
+
+		// As in Unity, only scripts that woke hear OnDestroy.
+		private static void CallOnDestroy(GameObject g)
+		{
+			foreach (Component c in g.components.ToArray())
+				if (c is Behaviour b && b.awoken)
+					Call(b, "OnDestroy");
+			foreach (Transform child in g.transform)
+				CallOnDestroy(child.gameObject);
 		}
 
 		private static void MarkDestroyed(GameObject g)

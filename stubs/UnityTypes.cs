@@ -225,6 +225,7 @@ namespace UnityEngine
 	{
 		public static void Log(object message) { Console.Error.WriteLine(message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
+		public static void LogException(Exception exception) { LogError(exception); }
 	}
 
 	public class YieldInstruction { }
