@@ -32,6 +32,10 @@ public class AdColonyManager : MonoBehaviour {
 		
 	}
 	
+	private void OnDestroy() {
+		Options.OnSetAdsEnabled -= ChangeAds;
+	}
+	
 	private void Start() {
 		ChangeAds(Options.adsEnabled);
 		AdColony.Configure(appVersion, appId, zoneString);

@@ -16,6 +16,10 @@ public class AdmobManager : MonoBehaviour {
 		Game.OnChangeGameState += ShowAds;
 	}
 	
+	private void OnDestroy() {
+		Game.OnChangeGameState -= ShowAds;
+	}
+	
 	// Use this for initialization
 	void Start () {
 		SA_Singleton<AndroidAdMobController>.instance.Init(InterstisialID);

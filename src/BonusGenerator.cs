@@ -66,6 +66,10 @@ public class BonusGenerator : MonoBehaviour {
 	
 		Game.OnReset += Reset;
 	}
+
+	void OnDestroy() {
+		Game.OnReset -= Reset;
+	}
 	
 	void Start() {
 		// The first call runs right away, then one every repeatRate seconds.

@@ -10,6 +10,11 @@ public class Branding : MonoBehaviour
 		Game.OnChangeGameState += GameStateChanged;
 	}
 
+	private void OnDestroy()
+	{
+		Game.OnChangeGameState -= GameStateChanged;
+	}
+
 	private void GameStateChanged(Game.GameState _state)
 	{
 		switch (_state)

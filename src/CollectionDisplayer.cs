@@ -40,13 +40,21 @@ public class CollectionDisplayer : MonoBehaviour
         {
             label = GetComponent<UILabel>() ?? GetComponentInChildren<UILabel>();
         }
-        // Listens for events without ever unsubscribing, so a destroyed displayer stays in the
-        // static event lists.
+        // Listens in Awake, so an inactive displayer still follows the counts, until it is destroyed
         Game.OnReset += Reset;
         Shop.OnChange += ChangeCollection;
         Game.OnRespawn += Reset;
 
         Hero.OnFail += HeroFail;
+    }
+
+    private void OnDestroy()
+    {
+        Game.OnReset -= Reset;
+        Shop.OnChange -= ChangeCollection;
+        Game.OnRespawn -= Reset;
+
+        Hero.OnFail -= HeroFail;
     }
 
     // Initializating

@@ -81,6 +81,11 @@ public class Game : MonoBehaviour {
         Hero.OnFail += HeroFail;
     }
 
+    void OnDestroy()
+    {
+        Hero.OnFail -= HeroFail;
+    }
+
     void AddWindowsToDictionary()
     {
         windows.Add(ActionType.HOME, homeMenu);

@@ -154,6 +154,12 @@ public class Hero : MonoBehaviour {
 		}
 	}
 	
+	private void OnDestroy() {
+		Game.OnReset -= Reset;
+		Game.OnRespawn -= Respawn;
+		BonusManager.OnActivate -= ActivateBonus;
+	}
+	
 	private void Update() {
 		if (Game.instance && Game.instance.IsState(Game.GameState.Nothing)) {
 			return;

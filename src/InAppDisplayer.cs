@@ -20,6 +20,12 @@ public class InAppDisplayer : MonoBehaviour
         BillingManager.OnConsumed += OnConsumed;
     }
 
+    private void OnDestroy()
+    {
+        BillingManager.OnPurchased -= OnPurchased;
+        BillingManager.OnConsumed -= OnConsumed;
+    }
+
     private void OnEnable()
     {
         // Disabling here during OnEnable cancels the activation right away.

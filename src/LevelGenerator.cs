@@ -26,6 +26,12 @@ public class LevelGenerator : MonoBehaviour
 		GUIManager.OnPause += OnPause;
 	}
 
+	//delegate unsubscription
+	private void OnDestroy()
+	{
+		GUIManager.OnPause -= OnPause;
+	}
+
 	//grow the speed while generating
 	private void Update()
 	{

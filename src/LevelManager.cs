@@ -24,6 +24,14 @@ public class LevelManager : MonoBehaviour
 		GUIManager.OnPause += OnPause;
 	}
 
+	//delegate unsubscription
+	private void OnDestroy()
+	{
+		LevelGenerator.OnSpeedMultiplier -= OnSpeedMultiplier;
+		LevelGenerator.OnStartGenerate -= OnStartGenerate;
+		GUIManager.OnPause -= OnPause;
+	}
+
 	//count the distance
 	private void Update()
 	{

@@ -39,6 +39,14 @@ public class MovingLayer : MonoBehaviour
 		GUIManager.OnPause += OnPause;
 	}
 
+	//delegate unsubscription
+	private void OnDestroy()
+	{
+		LevelGenerator.OnSpeedMultiplier -= OnSpeedMultiplier;
+		LevelGenerator.OnStartGenerate -= OnStartGenerate;
+		GUIManager.OnPause -= OnPause;
+	}
+
 	//move active elements and spawn new ones
 	private void Update()
 	{

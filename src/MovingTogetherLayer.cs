@@ -35,6 +35,14 @@ public class MovingTogetherLayer : MonoBehaviour
 		GUIManager.OnPause += OnPause;
 	}
 
+	//delegate unsubscription
+	private void OnDestroy()
+	{
+		LevelGenerator.OnSpeedMultiplier -= OnSpeedMultiplier;
+		LevelGenerator.OnStartGenerate -= OnStartGenerate;
+		GUIManager.OnPause -= OnPause;
+	}
+
 	//update the position of active elements
 	private void Update()
 	{

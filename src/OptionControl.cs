@@ -37,6 +37,13 @@ public class OptionControl : MonoBehaviour
         }
 	}
 
+    void OnDestroy()
+    {
+        Options.OnMusicChange -= SetState;
+        Options.OnSoundsChange -= SetState;
+        Options.OnPushNotificationsChange -= SetState;
+    }
+
     void OnClick()
     {
         switch (infoType)

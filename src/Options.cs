@@ -40,6 +40,12 @@ public class Options : MonoBehaviour
         BillingManager.OnConsumed += OnConsumed;
     }
 
+    void OnDestroy()
+    {
+        BillingManager.OnPurchased -= OnPurchased;
+        BillingManager.OnConsumed -= OnConsumed;
+    }
+
     private void LoadPrefs()
     {
         // Flags are stored as "True"/"False" strings; bool.Parse throws on any other stored text.

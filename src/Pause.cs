@@ -33,6 +33,10 @@ public class Pause : MonoBehaviour {
 		Game.OnReset += Reset;
 	}
 
+	void OnDestroy() {
+		Game.OnReset -= Reset;
+	}
+
 	public static Pause instance {
 		get {
 			if ( _instance == null ) {

@@ -19,6 +19,12 @@ public class PowerupManager : MonoBehaviour
 		LevelGenerator.OnStartGenerate += OnStartGenerate;
 	}
 
+	//delegate unsubscription
+	private void OnDestroy()
+	{
+		LevelGenerator.OnStartGenerate -= OnStartGenerate;
+	}
+
 	//end any running power-up
 	public void Reset()
 	{

@@ -40,6 +40,13 @@ public class Score : MonoBehaviour
         Hero.OnMove += HeroMove; // hero moving
     }
 
+    // Unsubscribe from events
+    private void OnDestroy()
+    {
+        Game.OnReset -= Reset;
+        Hero.OnMove -= HeroMove;
+    }
+
     private void Start()
     {
         Reset();

@@ -16,6 +16,11 @@ public class ScoreDisplayer : MonoBehaviour
         Score.OnChange += OnChange;
     }
 
+    private void OnDestroy()
+    {
+        Score.OnChange -= OnChange;
+    }
+
     // Immediatly show the score
     private void OnEnable()
     {

@@ -30,7 +30,7 @@ public class ScrollingObject : MonoBehaviour
 	void Awake()
 	{
 		// Subscribed in Awake rather than OnEnable so that objects switched off by keepForReset
-		// still hear the reset and reactivate.
+		// still hear the reset and reactivate; OnDestroy unsubscribes.
 		Game.OnReset += Reset;
 
 		if (!mainRenderer)
@@ -83,6 +83,11 @@ public class ScrollingObject : MonoBehaviour
 		Hero.OnSpeed -= OnSpeed;
 		if (zoneChanging)
 			ZoneManager.OnModifierSpeedChange -= ModifierSpeedChange;
+	}
+
+	void OnDestroy()
+	{
+		Game.OnReset -= Reset;
 	}
 
 	void ModifierSpeedChange(float _modifierSpeed)

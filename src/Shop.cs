@@ -87,6 +87,20 @@ public class Shop : MonoBehaviour
         };
     }
 
+    // Unsubscribe, so that the next shop instance does not count twice
+    private void OnDestroy()
+    {
+        if (instance != this)
+        {
+            return;
+        }
+
+        Hero.OnGetCollection -= IncreaseCollectionByOne;
+        BonusManager.OnActivate -= ActivateBonus;
+        BillingManager.OnPurchased -= OnPurchased;
+        OnChange -= Save;
+    }
+
 	// Use this for initialization
 	void Start () 
     {

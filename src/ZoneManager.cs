@@ -51,6 +51,11 @@ public class ZoneManager : MonoBehaviour {
 		instance = this;
 	}
 
+	void OnDestroy() {
+		Score.OnChange -= OnChange;
+		Game.OnReset -= Reset;
+	}
+
 	void OnEnable() {
 		Hero.OnSpeed += OnSpeed;
 		Reset();

@@ -396,6 +396,7 @@ public class GameSceneTests : World
 		Click("PauseHome");
 		host.Frames(1);
 		Assert.Equal(0, obstacles.childCount);
+		Assert.Empty(DeadHandlers());
 	}
 
 	[Fact]
@@ -516,5 +517,14 @@ public class GameSceneTests : World
 		int score = Score.score;
 		host.Wait(1f);
 		Assert.InRange(Score.score - score, 950, 1050);
+	}
+
+	[Fact]
+	public void UnloadingTheSceneLeavesNoDestroyedScriptInTheStaticEvents()
+	{
+		Play();
+		host.Wait(3f);
+		Unload();
+		Assert.Empty(DeadHandlers());
 	}
 }

@@ -217,4 +217,12 @@ public class MenuSceneTests : World
 		Assert.True(Options.soundEnabled && Options.musicEnabled);
 		Assert.Equal("Audio on", Label("Audio"));
 	}
+
+	[Fact]
+	public void UnloadingTheSceneLeavesNoDestroyedScriptInTheStaticEvents()
+	{
+		PlayLevel();
+		Unload();
+		Assert.Empty(DeadHandlers());
+	}
 }

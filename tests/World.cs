@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -44,6 +45,24 @@ public abstract class World : IDisposable
 	protected void Click(string name)
 	{
 		Assert.True(host.Click(name), "no button " + name + " on screen");
+	}
+
+	/// <summary>The scripts of destroyed objects that a static event of the game still calls.</summary>
+	protected static string[] DeadHandlers()
+	{
+		return typeof(Game).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+			.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
+			.Select(f => f.GetValue(null) as Delegate).Where(d => d != null)
+			.SelectMany(d => d.GetInvocationList()).Where(h => h.Target is UnityEngine.Object o && o == null)
+			.Select(h => h.Method.DeclaringType.Name + "." + h.Method.Name).ToArray();
+	}
+
+	/// <summary>Destroys every object of the scene, as loading another scene does, but the one kept by DontDestroyOnLoad.</summary>
+	protected void Unload()
+	{
+		foreach (GameObject o in Engine.Objects().Where(o => o.transform.parent == null && o.name != "AudioManager").ToArray())
+			UnityEngine.Object.Destroy(o);
+		host.Frames(1);
 	}
 
 	/// <summary>Holds the pointer down over a point of the screen, in world units, for some seconds.</summary>
