@@ -83,7 +83,7 @@ public class Shop : MonoBehaviour
         {
             // Run coins reset on every game reset, while the total coin stock persists.
             _currCoins = 0;
-            OnChange(CollectionType.CURR_COINS, _currCoins);
+            SendChange(CollectionType.CURR_COINS, _currCoins);
         };
     }
 
@@ -143,18 +143,35 @@ public class Shop : MonoBehaviour
         }
     }
 
+    // Send a change to every listener; one that fails is logged and neither stops the others nor
+    // undoes the change
+    private static void SendChange(CollectionType collectionType, int value)
+    {
+        foreach (ChangeHandler handler in OnChange.GetInvocationList())
+        {
+            try
+            {
+                handler(collectionType, value);
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
+        }
+    }
+
     // Reset state
     private void Reset()
     {
         // send events for UI
         try
         {
-            OnChange(CollectionType.COIN, coins);
-            OnChange(CollectionType.CURR_COINS, currCoins);
-            OnChange(CollectionType.BOOST, boosts);
-            OnChange(CollectionType.SHIELD, shields);
-            OnChange(CollectionType.BOMB, bombs);
-            OnChange(CollectionType.HEART, hearts);
+            SendChange(CollectionType.COIN, coins);
+            SendChange(CollectionType.CURR_COINS, currCoins);
+            SendChange(CollectionType.BOOST, boosts);
+            SendChange(CollectionType.SHIELD, shields);
+            SendChange(CollectionType.BOMB, bombs);
+            SendChange(CollectionType.HEART, hearts);
         }
         catch { }
     }
@@ -315,16 +332,16 @@ public class Shop : MonoBehaviour
                 case CollectionType.COIN:
                 // A picked-up coin counts toward both the run total and the saved total; boosts
                 // and shields are ignored here.
-                OnChange(CollectionType.CURR_COINS, ++_currCoins);
-                OnChange(collectionType, ++_coins);
+                SendChange(CollectionType.CURR_COINS, ++_currCoins);
+                SendChange(collectionType, ++_coins);
                 break;
 
                 case CollectionType.BOMB:
-                OnChange(collectionType, ++_bombs);
+                SendChange(collectionType, ++_bombs);
                 break;
 
                 case CollectionType.HEART:
-                OnChange(collectionType, ++_hearts);
+                SendChange(collectionType, ++_hearts);
                 break;
             }
         }
@@ -340,27 +357,27 @@ public class Shop : MonoBehaviour
             {
                 case CollectionType.COIN:
                 _coins += value;
-                OnChange(collectionType, _coins);
+                SendChange(collectionType, _coins);
                 break;
 
                 case CollectionType.BOOST:
                 _boosts += value;
-                OnChange(collectionType, _boosts);
+                SendChange(collectionType, _boosts);
                 break;
 
                 case CollectionType.SHIELD:
                 _shields += value;
-                OnChange(collectionType, _shields);
+                SendChange(collectionType, _shields);
                 break;
 
                 case CollectionType.BOMB:
                 _bombs += value;
-                OnChange(collectionType, _bombs);
+                SendChange(collectionType, _bombs);
                 break;
 
                 case CollectionType.HEART:
                 _hearts += value;
-                OnChange(collectionType, _hearts);
+                SendChange(collectionType, _hearts);
                 break;
             }
         }
@@ -393,7 +410,7 @@ public class Shop : MonoBehaviour
                 if (_coins >= value)
                 {
                     _coins -= value;
-                    OnChange(collectionType, _coins);
+                    SendChange(collectionType, _coins);
                     return true;
                 }
                 break;
@@ -402,7 +419,7 @@ public class Shop : MonoBehaviour
                 if (_bombs >= value)
                 {
                     _bombs -= value;
-                    OnChange(collectionType, _bombs);
+                    SendChange(collectionType, _bombs);
                     return true;
                 }
                 break;
@@ -411,7 +428,7 @@ public class Shop : MonoBehaviour
                 if (_hearts >= value)
                 {
                     _hearts -= value;
-                    OnChange(collectionType, _hearts);
+                    SendChange(collectionType, _hearts);
                     return true;
                 }
                 break;

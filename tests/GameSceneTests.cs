@@ -263,13 +263,16 @@ public class GameSceneTests : World
 	}
 
 	[Fact]
-	public void ExactlyEnoughCoinsBuys()
+	public void ExactlyEnoughCoinsBuysThoughAListenerFails()
 	{
-		Start("game", "coins\t100\n");
+		Start("game", "coins\t200\n");
 		Click("Shop");
 		Click("BuyBomb");
+		Assert.Equal(100, Shop.coins);
+		Shop.OnChange += (type, value) => throw new System.InvalidOperationException("a broken label");
+		Click("BuyBomb");
 		Assert.Equal(0, Shop.coins);
-		Assert.Equal(4, Shop.bombs);
+		Assert.Equal(5, Shop.bombs);
 	}
 
 	[Fact]
