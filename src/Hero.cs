@@ -312,9 +312,9 @@ public class Hero : MonoBehaviour {
 	}
 	
 	private void CalculateHSpeed() {
-		// Once hspeed reaches kMaxAvatarSpeed, this block is skipped entirely, friction and
-		// OnSpeed included. At coefficient 1, going from 500 to 800 takes 300 s.
-		if (hspeed < kMaxAvatarSpeed) {
+		// Once hspeed reaches kMaxAvatarSpeed, this block is skipped until a failure, OnSpeed
+		// included. At coefficient 1, going from 500 to 800 takes 300 s.
+		if (hspeed < kMaxAvatarSpeed || isFailed) {
 			if (!isFailed) {
 				hspeed += kAvatarSpeedIncCoef * Time.deltaTime;
 			} else {
@@ -460,6 +460,8 @@ public class Hero : MonoBehaviour {
 
 		heroPosition = _herooPosition;
 		hspeed = kStartAvatarSpeed;
+		vspeed = 0;
+		playerStatus = PlayerStatus.Idle;
 
 		SetInvulnerability(false);
 		SetSpeedScale(1f);
@@ -503,9 +505,13 @@ public class Hero : MonoBehaviour {
 	
 	/// <summary>
 	/// Only IDLE and INVUL loop. When a legacy Animation component exists, the follow-up clip is
-	/// queued, for example BOOST_START then BOOST_MAIN.
+	/// queued, for example BOOST_START then BOOST_MAIN. A failed hero keeps its death animation.
 	/// </summary>
 	private void SetAnimation(Hero.AnimationType _animationType) {
+		if (isFailed && _animationType != Hero.AnimationType.DEAD) {
+			return;
+		}
+		
 		if (animDictionary == null) {
 			InitAnimDictionary();
 		}
@@ -561,10 +567,11 @@ public class Hero : MonoBehaviour {
 			if (speedScaleTimer > 0) {
 				speedScaleTimer -= Time.deltaTime;
 			}
-			// When the boost timer runs out, speed returns to 1x and the boost-end animation
-			// plays.
+			// When the boost timer runs out, speed returns to 1x, the boost indicator goes and the
+			// boost-end animation plays.
 			if (speedScaleTimer <= 0) {
 				SetSpeedScale(1f);
+				DisableBonus(Shop.CollectionType.BOOST);
 				SetAnimation(Hero.AnimationType.BOOST_END);
 			}
 		}

@@ -130,6 +130,8 @@ public class GameSceneTests : World
 		Assert.True(Shown("RespawnButton"));
 		host.Wait(3f);
 		Assert.False(Shown("Finish"));
+		host.Wait(0.1f);
+		Assert.Equal("death", hero.animation.AnimationName);
 	}
 
 	[Fact]
@@ -172,6 +174,11 @@ public class GameSceneTests : World
 		Assert.Equal(Game.GameState.Game, Game.instance.GetState());
 		Click("BoostButton");
 		Assert.True(hero.activeBoost.activeSelf);
+		host.Wait(3.1f);
+		hero.activeBoost.GetComponent<CircleProgressBar>().hideOnFinish = false;
+		Click("BoostButton");
+		host.Wait(3.1f);
+		Assert.False(hero.activeBoost.activeSelf, "the boost's indicator goes with the boost");
 	}
 
 	[Fact]
