@@ -157,42 +157,23 @@ public class BonusGenerator : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The int Range draws 0 to 99. Among the types whose chance is at least the draw, the one with
-	/// the smallest chance wins. With chances 3, 2, 3, 1, a draw of 0 or 1 picks the chance-1 type
-	/// and 2 picks the chance-2 type. A draw of 3 picks one of the two chance-3 types, and anything
-	/// above 3 leaves NULL.
+	/// The chances are weights: with chances 3, 2, 3, 1, a boost comes 3 times in 9 and a heart once
+	/// in 9. NULL only when no chance is above 0.
 	/// </summary>
 	public static Shop.CollectionType GetRandomCollectionType() {
-		Shop.CollectionType result = Shop.CollectionType.NULL;
-		float record = 100;
-		float chance = UnityEngine.Random.Range(0, 100);
+		float chance = UnityEngine.Random.Range(0f, boostChance + shieldChance + bombChance + heartChance);
 
 		for(int i = 1; i < 5; i++) {
 			float ch = GetChance((Shop.CollectionType) i);
 
-			if(chance <= ch) {
-
-				if(ch < record) {
-					record = ch;
-					result = (Shop.CollectionType) i;
-				}  else if(ch == record) {
-
-					if(result == Shop.CollectionType.NULL) {
-						result = (Shop.CollectionType) i;
-					}  else {
-						// Values 51 to 99 pass, 49 of 100, so the earlier tied type is kept
-						// slightly more often.
-						if(UnityEngine.Random.Range(0, 100) > 50) {
-							result = (Shop.CollectionType) i;
-						}
-					}
-				}
-
-
+			if(chance < ch) {
+				return (Shop.CollectionType) i;
 			}
+
+			chance -= ch;
 		}
 
-		return result;
+		return Shop.CollectionType.NULL;
 	}
 
 	public static float GetChance(Shop.CollectionType type) {

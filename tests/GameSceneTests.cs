@@ -506,15 +506,20 @@ public class GameSceneTests : World
 	}
 
 	[Fact]
-	public void RandomBonusTakesTheSmallestChanceAtOrAboveTheDraw()
+	public void RandomBonusFollowsTheChancesAsWeights()
 	{
 		Start("game");
-		BonusGenerator.boostChance = -1f;
-		BonusGenerator.shieldChance = -1f;
-		BonusGenerator.bombChance = -1f;
-		BonusGenerator.heartChance = 100f;
+		ILookup<Shop.CollectionType, int> drawn = Enumerable.Range(0, 900).ToLookup(i => BonusGenerator.GetRandomCollectionType());
+		Assert.Empty(drawn[Shop.CollectionType.NULL]);
+		Assert.InRange(drawn[Shop.CollectionType.BOOST].Count(), 250, 350);
+		Assert.InRange(drawn[Shop.CollectionType.SHIELD].Count(), 160, 240);
+		Assert.InRange(drawn[Shop.CollectionType.BOMB].Count(), 250, 350);
+		Assert.InRange(drawn[Shop.CollectionType.HEART].Count(), 70, 130);
+		BonusGenerator.boostChance = 0f;
+		BonusGenerator.shieldChance = 0f;
+		BonusGenerator.bombChance = 0f;
 		Assert.All(Enumerable.Range(0, 50), i => Assert.Equal(Shop.CollectionType.HEART, BonusGenerator.GetRandomCollectionType()));
-		BonusGenerator.heartChance = -1f;
+		BonusGenerator.heartChance = 0f;
 		Assert.Equal(Shop.CollectionType.NULL, BonusGenerator.GetRandomCollectionType());
 		Assert.Null(BonusGenerator.CreateCollection(Shop.CollectionType.NULL));
 	}

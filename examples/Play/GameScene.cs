@@ -54,10 +54,6 @@ public class GameScene : Host
 			g.kShieldPrefab = Bonus("Shield");
 			g.kBombPrefab = Bonus("Bomb");
 			g.kHeartPrefab = Bonus("Heart");
-			g.kBoostChance = 30f;
-			g.kShieldChance = 55f;
-			g.kBombChance = 80f;
-			g.kHeartChance = 100f;
 		});
 
 		// Game is made last, so that the windows' displayers start before Game.Start hides them.
