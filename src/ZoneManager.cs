@@ -216,7 +216,8 @@ public class ZoneManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Returns to the first zone with no change in progress. SetZone hides every other zone.
+	/// Returns to the first zone, back at x 0, with no change in progress. SetZone hides every other
+	/// zone.
 	/// </summary>
 	private void Reset() {
 		speed = 0f;
@@ -227,6 +228,7 @@ public class ZoneManager : MonoBehaviour {
 		currZoneType = ZoneType.FOREST;
 		currZoneIndex = 0;
 		currZone = GetZone(currZoneIndex);
+		SetZonePositionX(currZone, 0);
 		SetZone(currZoneIndex);
 	}
 

@@ -367,6 +367,15 @@ public class GameSceneTests : World
 		float normal = sky.mainTextureOffset.x - before;
 		for (int i = 0; i < 600 && ZoneManager.GetModifierSpeed() == 0f; i++)
 			host.Frames(1);
+		host.Wait(1f);
+		Click("PauseButton");
+		Click("PauseHome");
+		Assert.Equal(0f, Find("Forest").transform.localPosition.x);
+		Assert.False(Shown("Cemetery"));
+		host.Run("tap");
+		hero.SetInvulnerabilityForSeconds(60f);
+		for (int i = 0; i < 600 && ZoneManager.GetModifierSpeed() == 0f; i++)
+			host.Frames(1);
 		Assert.InRange(Score.score, 5000, 5100);
 		Assert.Equal(ZoneManager.ZoneType.CEMETERY, ZoneManager.currZoneType);
 		Assert.True(Shown("Cemetery") && Shown("Forest"));
