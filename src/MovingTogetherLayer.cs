@@ -69,6 +69,9 @@ public class MovingTogetherLayer : MonoBehaviour
 	private void SwitchElement(Transform item)
 	{
 		SpriteRenderer r = item.GetComponent<SpriteRenderer>();
+		// Elements without a SpriteRenderer keep their place, as they never wrap.
+		if(r == null)
+			return;
 		// The centre goes half a width past the last placed element's right edge: edge 5 and width
 		// 4 give centre 7, spanning 5 to 9. With none placed yet it goes to x 0.
 		item.position = new Vector3((lastItem ? lastItem.bounds.max.x+r.bounds.size.x/2f : 0f), item.position.y, item.position.z);

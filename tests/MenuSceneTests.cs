@@ -64,6 +64,15 @@ public class MenuSceneTests : World
 		Assert.Equal("11", Label("Distance"));
 		host.Wait(3f);
 		Assert.Contains(Find("PowerupLayer").transform.Cast<Transform>(), t => t.gameObject.activeSelf);
+		GameObject strip = new GameObject("Strip");
+		Transform[] parts = { new GameObject("Part0").transform, new GameObject("Label").transform, new GameObject("Part1").transform };
+		foreach (Transform part in parts)
+			part.parent = strip.transform;
+		parts[0].gameObject.AddComponent<SpriteRenderer>().size = new Vector2(400f, 80f);
+		parts[2].gameObject.AddComponent<SpriteRenderer>().size = new Vector2(400f, 80f);
+		strip.AddComponent<MovingTogetherLayer>().container = strip.transform;
+		host.Frames(1);
+		Assert.Equal(400f, parts[2].position.x);
 	}
 
 	[Fact]
