@@ -246,6 +246,8 @@ public class GUIManager : MonoBehaviour
 		// here and is offered on crash instead.
 		mainGUI.Setup(new bool[]{SaveManager.extraSpeed > 0, SaveManager.shield > 0, SaveManager.sonicWave > 0});
 		pauseMenu.gameObject.SetActive(false);
+		// Power-ups picked up in the last run are gone.
+		powerupCollected = new bool[shopPrices.Length];
 
 		//restart the level
 		powerupManager.Reset();
@@ -321,6 +323,7 @@ public class GUIManager : MonoBehaviour
 			mainGUI.gameObject.SetActive(true);
 			mainGUI.Reset();
 			mainGUI.Setup(new bool[]{SaveManager.extraSpeed > 0, SaveManager.shield > 0, SaveManager.sonicWave > 0});
+			powerupCollected = new bool[shopPrices.Length];
 
 			levelManager.StartLevel();
 		}

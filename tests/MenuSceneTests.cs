@@ -130,7 +130,7 @@ public class MenuSceneTests : World
 	[Fact]
 	public void PowerupUsesThePickedUpOneFirstThenTheStockAndDisablesItsButton()
 	{
-		PlayLevel("extraSpeed\t2\n");
+		PlayLevel("extraSpeed\t2\nshield\t1\n");
 		host.Run("pickup ExtraSpeed");
 		float x = groundX;
 		host.Wait(0.5f);
@@ -150,6 +150,9 @@ public class MenuSceneTests : World
 		Press("Retry", 1.1f);
 		Press("ExtraSpeed");
 		Assert.Equal(1, SaveManager.extraSpeed);
+		host.Wait(5.1f);
+		Press("Shield");
+		Assert.Equal(0, SaveManager.shield);
 	}
 
 	[Fact]
