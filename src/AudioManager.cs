@@ -28,7 +28,7 @@ public class AudioManager : MonoBehaviour {
  	public static AudioManager instance {
  		get {
 			if (_instance == null) {
-				_instance = new AudioManager();    	
+				_instance = new GameObject("AudioManager").AddComponent<AudioManager>();
 			}
 			return _instance;   
  		}

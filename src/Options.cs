@@ -48,6 +48,14 @@ public class Options : MonoBehaviour
 
     private void LoadPrefs()
     {
+        if (PlayerPrefs.HasKey("musicVolume"))
+        {
+            kMusicVolume = PlayerPrefs.GetFloat("musicVolume");
+        }
+        if (PlayerPrefs.HasKey("soundVolume"))
+        {
+            kSoundsVolume = PlayerPrefs.GetFloat("soundVolume");
+        }
         // Flags are stored as "True"/"False" strings; bool.Parse throws on any other stored text.
         if (PlayerPrefs.HasKey("kPushNotificationsEnabled"))
         {
@@ -188,7 +196,6 @@ public class Options : MonoBehaviour
             instance.kMusicVolume = value;
             // A volume of 0 also turns the flag off; any positive volume turns it on.
             instance.SetMusicEnabled(value>0);
-            // These volume keys are written but never read in LoadPrefs.
             PlayerPrefs.SetFloat("musicVolume", value);
             PlayerPrefs.Save();
         }

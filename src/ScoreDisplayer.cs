@@ -24,9 +24,7 @@ public class ScoreDisplayer : MonoBehaviour
     // Immediatly show the score
     private void OnEnable()
     {
-        // Always pushes the current score, so a highscore label keeps its old text until the next
-        // highscore event.
-        OnChange(Score.InfoType.SCORE, Score.score);
+        OnChange(infoType, infoType == Score.InfoType.HIGHSCORE ? Score.highscore : Score.score);
     }
 
     // Change score information (callback)
