@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Single screen controller: windows are keyed by action, alist stacks shown actions and slist
-/// records every state set.
+/// Single screen controller: windows are keyed by action, actionList stacks shown actions and
+/// stateList records every state set.
 /// </summary>
 public class Game : MonoBehaviour {
 
@@ -42,8 +42,8 @@ public class Game : MonoBehaviour {
     /// resolve to null and show nothing.
     /// </summary>
     public Dictionary<ActionType, GameObject> windows = new Dictionary<ActionType, GameObject>();
-    private List<ActionType> alist = new List<ActionType>();
-    private List<GameState> slist = new List<GameState>();
+    private List<ActionType> actionList = new List<ActionType>();
+    private List<GameState> stateList = new List<GameState>();
     /// <summary>
     /// Nothing keeps Update idle until ShowHome sets the first real state.
     /// </summary>
@@ -214,8 +214,8 @@ public class Game : MonoBehaviour {
     {
         if (IsLastState(GameState.Game))
         {
-            // IsLastState checks slist, but gameState can already be Finish or PreFinish after a
-            // fail, so this blocks pausing then.
+            // IsLastState checks stateList, but gameState can already be Finish or PreFinish
+            // after a fail, so this blocks pausing then.
             if (gameState == GameState.Finish || gameState == GameState.PreFinish)
                 return;
 
@@ -366,26 +366,26 @@ public class Game : MonoBehaviour {
     
 
     bool IsLastAction(ActionType _actionType)
-    { return (alist.LastIndexOf(_actionType) == alist.Count - 1);  }
+    { return (actionList.LastIndexOf(_actionType) == actionList.Count - 1);  }
 
     /// <summary>
     /// The Count check stops the empty list from matching as above.
     /// </summary>
     bool IsLastState(GameState _gameState)
-    {  return (slist.Count > 0 && slist.LastIndexOf(_gameState) == slist.Count - 1);  }
+    {  return (stateList.Count > 0 && stateList.LastIndexOf(_gameState) == stateList.Count - 1);  }
 
     
 
     void RemoveLastState(GameState _gameState)
     {
         if(IsLastState(_gameState))
-            slist.RemoveAt(slist.Count - 1);
+            stateList.RemoveAt(stateList.Count - 1);
     }
 
 
     void Show(ActionType _actionType)
     {
-        alist.Add(_actionType);
+        actionList.Add(_actionType);
         // Exclusive show: the action is pushed and every other registered window is hidden.
         Show(GetWindow(_actionType));
     }
@@ -409,7 +409,7 @@ public class Game : MonoBehaviour {
     void ShowPlus(ActionType _actionType, bool _playButtonSound)
     {
         // Additive show: the window is overlaid without hiding others.
-        alist.Add(_actionType);
+        actionList.Add(_actionType);
         ShowPlus(GetWindow(_actionType), _playButtonSound);
     }
 
@@ -443,7 +443,7 @@ public class Game : MonoBehaviour {
             Hide(GetWindow(_actionType));
             // Only the top action is popped; a window deeper in the stack cannot be hidden this
             // way.
-            alist.RemoveAt(alist.Count - 1);
+            actionList.RemoveAt(actionList.Count - 1);
             return true;
         }
 
@@ -467,8 +467,8 @@ public class Game : MonoBehaviour {
         set
         {
             kGameState = value;
-            // Every assignment appends, so slist grows and only RemoveLastState trims it.
-            slist.Add(kGameState);
+            // Every assignment appends, so stateList grows and only RemoveLastState trims it.
+            stateList.Add(kGameState);
             try
             {
                 OnChangeGameState(kGameState);
