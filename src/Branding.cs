@@ -21,7 +21,7 @@ public class Branding : MonoBehaviour
 		{
 		case Game.GameState.Home:
 			// False when no TweenAlpha is attached or it was destroyed.
-			if ((bool)tween)
+			if (tween)
 			{
 				tween.ResetToBeginning();
 				// Disabling holds it at its starting alpha.
@@ -29,7 +29,7 @@ public class Branding : MonoBehaviour
 			}
 			break;
 		case Game.GameState.Game:
-			if ((bool)tween)
+			if (tween)
 			{
 				tween.enabled = true;
 				tween.PlayForward();

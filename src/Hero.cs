@@ -452,13 +452,13 @@ public class Hero : MonoBehaviour {
 		Reset(Vector2.zero);
 	}
 	
-	private void Reset(Vector2 _herooPosition) {
+	private void Reset(Vector2 _heroPosition) {
 		
 		isFailed = false;
 			
 		jumpEnergy = 0;
 
-		heroPosition = _herooPosition;
+		heroPosition = _heroPosition;
 		hspeed = kStartAvatarSpeed;
 		vspeed = 0;
 		playerStatus = PlayerStatus.Idle;
