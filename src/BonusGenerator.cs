@@ -163,7 +163,7 @@ public class BonusGenerator : MonoBehaviour {
 	public static Shop.CollectionType GetRandomCollectionType() {
 		float chance = UnityEngine.Random.Range(0f, boostChance + shieldChance + bombChance + heartChance);
 
-		for(int i = 1; i < 5; i++) {
+		for(int i = (int) Shop.CollectionType.BOOST; i < (int) Shop.CollectionType.AMOUNT; i++) {
 			float ch = GetChance((Shop.CollectionType) i);
 
 			if(chance < ch) {

@@ -131,14 +131,14 @@ public class Shop : MonoBehaviour
 
     private void OnPurchased(GooglePurchaseTemplate purchase)
     {
-        if (purchase.SKU.Equals("1st_pack")) {
+        if (purchase.SKU.Equals(BillingManager.COIN_PACK_1)) {
             // Unrecognised SKUs grant nothing.
             IncreaseCollection(CollectionType.COIN,(int)CostManager.GetBillingCount(BillingManager.BillingType.COIN_PACK_1));
         }
-        else if (purchase.SKU.Equals("2nd_pack")) {
+        else if (purchase.SKU.Equals(BillingManager.COIN_PACK_2)) {
             IncreaseCollection(CollectionType.COIN,(int)CostManager.GetBillingCount(BillingManager.BillingType.COIN_PACK_2));
         }
-        else if (purchase.SKU.Equals("3rd_pack")) {
+        else if (purchase.SKU.Equals(BillingManager.COIN_PACK_3)) {
             IncreaseCollection(CollectionType.COIN,(int)CostManager.GetBillingCount(BillingManager.BillingType.COIN_PACK_3));
         }
     }
