@@ -17,7 +17,7 @@ public class ObjectGenerator : MonoBehaviour {
 	private List<GameObject> obstaclesList;
 	private List<GameObject> rocketsList;
 	private List<GameObject> powerUpsList;
-	private int obstaclesCount = 0;
+	private int groupCount = 0;
 	private bool stopGeneration;
 
 	public float groupWidth = 1000f;
@@ -50,7 +50,7 @@ public class ObjectGenerator : MonoBehaviour {
 		RemoveObjects(ref obstaclesList);
 		RemoveObjects(ref rocketsList);
 		RemoveObjects(ref powerUpsList);
-		obstaclesCount = 0;
+		groupCount = 0;
 	}
 
 	void RemoveObjects(ref List<GameObject> list) {
@@ -71,7 +71,7 @@ public class ObjectGenerator : MonoBehaviour {
 	bool NeedGenerate(Vector2 position) {
 		// With groupWidth 1000 and the hero at x 2500, this gives 2. One group is made per move
 		// event while the count is below 2.
-		if((int) (position.x/groupWidth) > obstaclesCount) {
+		if((int) (position.x/groupWidth) > groupCount) {
 			return true;
 		}
 		
@@ -104,7 +104,7 @@ public class ObjectGenerator : MonoBehaviour {
 		}
 		
 		// The count advances even while generation is stopped, so skipped slots are never made up.
-		obstaclesCount++;
+		groupCount++;
 	}
 
 	/// <summary>

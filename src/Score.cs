@@ -19,8 +19,8 @@ public class Score : MonoBehaviour
     public static int score = 0; // current game score
     public static int highscore = 0; // the best game score
 
-    private int runDistance = 0; // distance that the character passed since the last update
-    private int prevRunDistance = 0; // distance that the character passed since the start of the run
+    private int runDistance = 0; // distance that the character passed since the start of the run
+    private int prevRunDistance = 0; // distance that the character had passed at the last update
 
     public static Score instance = null; // single game instance
 

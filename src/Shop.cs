@@ -42,7 +42,7 @@ public class Shop : MonoBehaviour
     private static int _hearts; // hearts (respalwn) amount
 
     /// <summary>
-    /// Unused in the shown code.
+    /// Unused.
     /// </summary>
     private static Game.GameHandler gi;
 
