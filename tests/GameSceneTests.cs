@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The game scene's jobs, driven through the example's scene as a player would.</summary>
+/// <summary>What the game scene does, driven through the example's scene as a player would.</summary>
 public class GameSceneTests : World
 {
 	private Hero hero { get { return Hero.instance; } }

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The menu flow's jobs, driven through the example's menu scene.</summary>
+/// <summary>What the menu flow does, driven through the example's menu scene.</summary>
 public class MenuSceneTests : World
 {
 	private float groundX { get { return Find("Tile0").transform.position.x; } }
